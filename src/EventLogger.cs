@@ -54,9 +54,15 @@ namespace PrintQueueMonitor
                                 // One file per day, named by local date, e.g. 20240131 prefix;
                                 // append mode keeps earlier entries from the same day.
                                 StreamWriter writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"\" + DateTime.Now.ToString("yyyyMMdd") + "BRIRENEXPrintQueueMonitorLog.txt", true);
-                                string TempText = "<<<<<<" + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + ">>>>>>" + "\r\n" + strLogText + "\r\n";
-                                writer.WriteLine(TempText);
-                                writer.Close();
+                                try
+                                {
+                                    string TempText = "<<<<<<" + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + ">>>>>>" + "\r\n" + strLogText + "\r\n";
+                                    writer.WriteLine(TempText);
+                                }
+                                finally
+                                {
+                                    writer.Close();
+                                }
                             }
                             catch (Exception)
                             {

@@ -40,30 +40,39 @@ namespace PrintQueueMonitor
             _timer.Stop();
             try
             {
-                var server = new LocalPrintServer();
-                foreach(var printQueue in server.GetPrintQueues())
+                using (var server = new LocalPrintServer())
+                using (var printQueues = server.GetPrintQueues())
                 {
-                    // Refresh loads current queue state so the job list reflects this pass, not a
-                    // cached snapshot.
-                    printQueue.Refresh();
-                    foreach(var printJob in printQueue.GetPrintJobInfoCollection())
+                    foreach(var printQueue in printQueues)
                     {
-                        // Only jobs flagged in error are cancelled; all others are just reported
-                        // at verbose levels.
-                        if(printJob.IsInError)
+                        using (printQueue)
                         {
-                            EventLogger.WriteLog("Job with ID " + printJob.JobIdentifier.ToString() + " in print queue " + printQueue.Name + " is in an error state. Attempting to delete...", new EventLogger.LoggingLevel[]{EventLogger.LoggingLevel.minimalToEventLog,
-                                                                                                                                                                                                                  EventLogger.LoggingLevel.minimalToFile,
-                                                                                                                                                                                                                  EventLogger.LoggingLevel.verboseToEventLog,
-                                                                                                                                                                                                                  EventLogger.LoggingLevel.verboseToFile }, EventLogEntryType.Warning);
-                            // A failed cancel throws to the outer catch, which ends the pass;
-                            // remaining queues wait for the next tick.
-                            printJob.Cancel();
-                        }
-                        else
-                        {
-                            EventLogger.WriteLog("Job with ID " + printJob.JobIdentifier.ToString() + " in print queue " + printQueue.Name + " has a status of " + printJob.JobStatus.ToString(), new EventLogger.LoggingLevel[]{EventLogger.LoggingLevel.verboseToEventLog,
-                                                                                                                                                                             EventLogger.LoggingLevel.verboseToFile}, EventLogEntryType.Information);
+                            // Refresh loads current queue state so the job list reflects this pass, not a
+                            // cached snapshot.
+                            printQueue.Refresh();
+                            using (var printJobs = printQueue.GetPrintJobInfoCollection())
+                            {
+                                foreach(var printJob in printJobs)
+                                {
+                                    // Only jobs flagged in error are cancelled; all others are just reported
+                                    // at verbose levels.
+                                    if(printJob.IsInError)
+                                    {
+                                        EventLogger.WriteLog("Job with ID " + printJob.JobIdentifier.ToString() + " in print queue " + printQueue.Name + " is in an error state. Attempting to delete...", new EventLogger.LoggingLevel[]{EventLogger.LoggingLevel.minimalToEventLog,
+                                                                                                                                                                                                                              EventLogger.LoggingLevel.minimalToFile,
+                                                                                                                                                                                                                              EventLogger.LoggingLevel.verboseToEventLog,
+                                                                                                                                                                                                                              EventLogger.LoggingLevel.verboseToFile }, EventLogEntryType.Warning);
+                                        // A failed cancel throws to the outer catch, which ends the pass;
+                                        // remaining queues wait for the next tick.
+                                        printJob.Cancel();
+                                    }
+                                    else
+                                    {
+                                        EventLogger.WriteLog("Job with ID " + printJob.JobIdentifier.ToString() + " in print queue " + printQueue.Name + " has a status of " + printJob.JobStatus.ToString(), new EventLogger.LoggingLevel[]{EventLogger.LoggingLevel.verboseToEventLog,
+                                                                                                                                                                                         EventLogger.LoggingLevel.verboseToFile}, EventLogEntryType.Information);
+                                    }
+                                }
+                            }
                         }
                     }
                 }

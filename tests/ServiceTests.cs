@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Printing;
 using System.Reflection;
 using System.Timers;
 using Xunit;
@@ -79,6 +80,7 @@ namespace PrintQueueMonitor.Tests
             Assert.Contains("Job with ID 7 in print queue Lab is in an error state. Attempting to delete...", log);
             Assert.Contains("Job with ID 2 in print queue Office has a status of Printing", log);
             Assert.Contains("Job with ID 8 in print queue Lab has a status of Paused", log);
+            Assert.Equal(0, SpoolHandle.Open);
         }
 
         [Fact]
@@ -88,6 +90,7 @@ namespace PrintQueueMonitor.Tests
 
             Assert.Contains("Error: ", Log.DayFileText());
             Assert.True(ServiceTimer.Enabled);
+            Assert.Equal(0, SpoolHandle.Open);
         }
     }
 }

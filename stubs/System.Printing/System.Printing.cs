@@ -1,10 +1,13 @@
 // Stand-in for System.Printing, the Windows print spooler's assembly, which Mono lacks. It is no
 // spooler: it reads the folder named by the environment variable PRINT_SPOOL, in which each folder is
 // a print queue named by that folder, and each file in a queue is a job whose name is its id and whose
-// text is its status as PrintJobStatus names ("Printing", "Error, Paused").
+// text is its status as PrintJobStatus names ("Printing", "Error, Paused"). The server, its queues and
+// their collections each count as a handle held open until they are disposed.
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 
 namespace System.Printing
 {
@@ -19,15 +22,70 @@ namespace System.Printing
         Printed = 16
     }
 
-    public class LocalPrintServer
+    /// <summary>
+    /// Open counts the handles not yet disposed, as the spooler's would stay open.
+    /// </summary>
+    public abstract class SpoolHandle : IDisposable
     {
-        public IEnumerable<PrintQueue> GetPrintQueues()
+        public static int Open;
+        private bool _disposed;
+
+        protected SpoolHandle()
         {
-            return Directory.GetDirectories(Environment.GetEnvironmentVariable("PRINT_SPOOL")).Select(folder => new PrintQueue(folder)).ToList();
+            Interlocked.Increment(ref Open);
+        }
+
+        public virtual void Dispose()
+        {
+            if (!_disposed)
+            {
+                _disposed = true;
+                Interlocked.Decrement(ref Open);
+            }
         }
     }
 
-    public class PrintQueue
+    /// <summary>
+    /// Disposing it disposes what it holds as well.
+    /// </summary>
+    public class SpoolCollection<T> : SpoolHandle, IEnumerable<T>
+    {
+        private readonly List<T> _items;
+
+        internal SpoolCollection(IEnumerable<T> items)
+        {
+            _items = items.ToList();
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return _items.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        public override void Dispose()
+        {
+            foreach (var item in _items.OfType<IDisposable>())
+            {
+                item.Dispose();
+            }
+            base.Dispose();
+        }
+    }
+
+    public class LocalPrintServer : SpoolHandle
+    {
+        public SpoolCollection<PrintQueue> GetPrintQueues()
+        {
+            return new SpoolCollection<PrintQueue>(Directory.GetDirectories(Environment.GetEnvironmentVariable("PRINT_SPOOL")).Select(folder => new PrintQueue(folder)));
+        }
+    }
+
+    public class PrintQueue : SpoolHandle
     {
         private readonly string _folder;
         private string[] _jobFiles;
@@ -48,9 +106,9 @@ namespace System.Printing
             _jobFiles = Directory.GetFiles(_folder);
         }
 
-        public IEnumerable<PrintSystemJobInfo> GetPrintJobInfoCollection()
+        public SpoolCollection<PrintSystemJobInfo> GetPrintJobInfoCollection()
         {
-            return _jobFiles.Select(file => new PrintSystemJobInfo(file)).ToList();
+            return new SpoolCollection<PrintSystemJobInfo>(_jobFiles.Select(file => new PrintSystemJobInfo(file)));
         }
     }
 
