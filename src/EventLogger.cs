@@ -56,8 +56,7 @@ namespace PrintQueueMonitor
                                 StreamWriter writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"\" + DateTime.Now.ToString("yyyyMMdd") + "BRIRENEXPrintQueueMonitorLog.txt", true);
                                 try
                                 {
-                                    string TempText = "<<<<<<" + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + ">>>>>>" + "\r\n" + strLogText + "\r\n";
-                                    writer.WriteLine(TempText);
+                                    writer.WriteLine("<<<<<<" + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + ">>>>>>" + "\r\n" + strLogText + "\r\n");
                                 }
                                 finally
                                 {
