@@ -25,8 +25,8 @@ namespace PrintQueueMonitor
         /// </summary>
         public static void WriteLog(string strLogText, LoggingLevel[] applicableLevels, EventLogEntryType EntryType)
         {
-            // Debug is read twice, so a changed setting cannot make the check and the switch
-            // disagree within one call only if the value is stable.
+            // Debug is read twice, so the check and the switch agree within one call only while
+            // the setting is unchanged.
             if (applicableLevels.Contains((LoggingLevel)Properties.Settings.Default.Debug)) //Debug is magic text
             {
                 try
