@@ -53,14 +53,9 @@ namespace PrintQueueMonitor
                             {
                                 // One file per day, named by local date, e.g. 20240131 prefix;
                                 // append mode keeps earlier entries from the same day.
-                                StreamWriter writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"\" + DateTime.Now.ToString("yyyyMMdd") + "BRIRENEXPrintQueueMonitorLog.txt", true);
-                                try
+                                using (StreamWriter writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"\" + DateTime.Now.ToString("yyyyMMdd") + "BRIRENEXPrintQueueMonitorLog.txt", true))
                                 {
                                     writer.WriteLine("<<<<<<" + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + ">>>>>>" + "\r\n" + strLogText + "\r\n");
-                                }
-                                finally
-                                {
-                                    writer.Close();
                                 }
                             }
                             catch (Exception)
