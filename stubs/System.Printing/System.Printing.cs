@@ -35,7 +35,7 @@ namespace System.Printing
             Interlocked.Increment(ref Open);
         }
 
-        public virtual void Dispose()
+        public void Dispose()
         {
             if (!_disposed)
             {
@@ -45,9 +45,6 @@ namespace System.Printing
         }
     }
 
-    /// <summary>
-    /// Disposing it disposes what it holds as well.
-    /// </summary>
     public class SpoolCollection<T> : SpoolHandle, IEnumerable<T>
     {
         private readonly List<T> _items;
@@ -65,15 +62,6 @@ namespace System.Printing
         IEnumerator IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
-        }
-
-        public override void Dispose()
-        {
-            foreach (var item in _items.OfType<IDisposable>())
-            {
-                item.Dispose();
-            }
-            base.Dispose();
         }
     }
 
